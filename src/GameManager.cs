@@ -398,6 +398,7 @@ public class GameManager : MonoBehaviour
 
     void ShowFPSMethod()
     {
+        StartCoroutine(showFPS());
     }
     IEnumerator showFPS()
     {

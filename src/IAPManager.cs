@@ -197,9 +197,9 @@ public class IAPManager : MonoBehaviour, IStoreListener
             }
             else if (SceneManager.GetActiveScene().name == "Main")
             {
-                GetComponent<ButtonManager>().ClickedYes();
-                GetComponent<UI_Manager>().BuyYuCoinCard.SetActive(false);
-                GetComponent<UI_Manager>().ThankYouCard.SetActive(true);
+                ButtonManager.Instance.ClickedYes();
+                UI_Manager.Instance.BuyYuCoinCard.SetActive(false);
+                UI_Manager.Instance.ThankYouCard.SetActive(true);
             }
 
             print("You just acquired 2500 YuCoin!");
