@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,6 +15,8 @@ public abstract class GameTest
 
     protected GameTest()
     {
+        // IAPManager keeps its store across scenes: each test starts with the unpaid stand-in again.
+        new IAPManager().OnInitialized(null, null);
         Host.Reset();
         Host.Log = log;
         Random.InitState(7);
@@ -71,5 +74,26 @@ public abstract class GameTest
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         return port;
+    }
+
+    // The test's own store: every purchase is paid, straight to the game's IAPManager.
+    protected class PaidStore : IStoreController, IExtensionProvider
+    {
+        public ProductCollection products { get; } = new ProductCollection();
+
+        public PaidStore()
+        {
+            foreach (var id in new[] { IAPManager.PRODUCT_NO_ADS, IAPManager.PRODUCT_1000_YUCOIN, IAPManager.PRODUCT_2500_YUCOIN, IAPManager.PRODUCT_6000_YUCOIN })
+                products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = id }, availableToPurchase = true });
+        }
+
+        public void InitiatePurchase(Product product) => IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+        public T GetExtension<T>() where T : IStoreExtension => default;
+    }
+
+    protected static void UsePaidStore()
+    {
+        var store = new PaidStore();
+        IAPManager.Instance.OnInitialized(store, store);
     }
 }

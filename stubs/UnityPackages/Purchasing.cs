@@ -52,7 +52,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductCollection
     {
-        internal List<Product> all = new List<Product>();
+        public List<Product> all = new List<Product>();
 
         public Product WithID(string id)
         {
