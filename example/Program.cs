@@ -72,7 +72,7 @@ public static class Program
 
     static void Show()
     {
-        Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("scene " + SceneManager.GetActiveScene().name + " volume=" + AudioListener.volume);
         var camera = Camera.main;
         foreach (var go in Host.Objects())
         {
@@ -86,7 +86,7 @@ public static class Program
             if (go.GetComponent<Image>() is Image image) parts.Add("colour=" + image.color + " sprite=" + image.sprite);
             if (go.GetComponent<Button>() is Button button) parts.Add(button.interactable ? "button" : "button(disabled)");
             if (go.GetComponent<Slider>() is Slider slider) parts.Add($"slider={slider.value:F2}");
-            if (go.GetComponent<AudioSource>() is AudioSource audio && audio.plays > 0) parts.Add($"played={audio.plays} pitch={audio.pitch:F2}");
+            if (go.GetComponent<AudioSource>() is AudioSource audio && (audio.plays > 0 || audio.pitch != 1)) parts.Add($"played={audio.plays} pitch={audio.pitch:F2}");
             if (go.GetComponent<Animation>() is Animation animation && animation.playing != null) parts.Add("animation=" + animation.playing);
             Console.WriteLine("  " + string.Join(" ", parts));
         }

@@ -38,7 +38,7 @@ namespace UnityEngine
         public static void AddScene(string name, Action build) => scenes[name] = build;
 
         // A template outside the scene: never updated, found or hit.
-        public static GameObject Prefab(string name) => new GameObject(name) { prefab = true };
+        public static GameObject Prefab(string name, params Type[] types) => new GameObject(name, types) { prefab = true };
 
         public static void LoadShader(string name) => Shader.loaded[name] = new Shader { name = name };
 
