@@ -613,7 +613,7 @@ public class GameManager : MonoBehaviour
                                     int holder = Random.Range(0, allYuerFsOnScreen.Count - 1);
                                     GameObject OldYuerF = allYuerFsOnScreen[holder];
                                     Color TempColor = OldYuerF.GetComponent<SpriteRenderer>().color;
-                                    holder = Random.Range(0, myColors.Count - 1);
+                                    holder = Random.Range(0, myColors.Count);
                                     Item.GetComponent<SpriteRenderer>().color = myColors[holder];
                                     int holder2 = Random.Range(0, Expressions.Count);
                                     Item.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = Expressions[holder];
@@ -621,7 +621,7 @@ public class GameManager : MonoBehaviour
 
                                     GameObject Item2 = Instantiate(YuerF, temp2, Quaternion.identity);
                                     allYuerFsOnScreen.Add(Item2);
-                                    int holder3 = Random.Range(0, myColors.Count - 1);
+                                    int holder3 = Random.Range(0, myColors.Count);
                                     Item2.GetComponent<SpriteRenderer>().color = myColors[holder3];
                                     int holder4 = Random.Range(0, Expressions.Count);
                                     Item2.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = Expressions[holder3];
