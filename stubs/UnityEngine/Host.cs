@@ -66,12 +66,10 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = Time.timeScale / 60f;
             time += Time.deltaTime;
-            if (click != null)
-            {
-                var hit = Hit<BoxCollider2D>(Camera.main.ScreenToWorldPoint(click.Value), c => new Vector3(c.size.x, c.size.y, 0));
-                click = null;
-                hit?.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
-            }
+            var camera = Camera.main;
+            if (click != null && camera != null)
+                Hit<BoxCollider2D>(camera.ScreenToWorldPoint(click.Value), c => new Vector3(c.size.x, c.size.y, 0))?.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+            click = null;
             for (int i = 0; i < behaviours.Count; i++)
             {
                 var mb = behaviours[i];
