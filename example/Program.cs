@@ -78,8 +78,8 @@ public static class Program
         {
             var parts = new List<string> { go.name };
             var p = go.transform.position;
-            if (go.transform is RectTransform) parts.Add($"@({p.x:F0}, {p.y:F0})");
-            else if (camera != null && go.GetComponent<SpriteRenderer>() != null) parts.Add($"@({camera.WorldToScreenPoint(p).x:F0}, {camera.WorldToScreenPoint(p).y:F0})");
+            if (go.transform is not RectTransform && camera != null) p = camera.WorldToScreenPoint(p);
+            if (go.transform is RectTransform || camera != null && go.GetComponent<SpriteRenderer>() != null) parts.Add($"@({p.x:F0}, {p.y:F0})");
             if (go.GetComponent<Text>() is Text text) parts.Add("text=\"" + text.text + "\"");
             if (go.GetComponent<InputField>() is InputField field) parts.Add("field=\"" + field.text + "\"");
             if (go.GetComponent<SpriteRenderer>() is SpriteRenderer sr) parts.Add("colour=" + sr.color + " sprite=" + sr.sprite);

@@ -66,8 +66,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = Time.timeScale / 60f;
             time += Time.deltaTime;
-            var camera = Camera.main;
-            if (click != null && camera != null)
+            if (click != null && Camera.main is Camera camera)
                 Hit<BoxCollider2D>(camera.ScreenToWorldPoint(click.Value), c => new Vector3(c.size.x, c.size.y, 0))?.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
             click = null;
             for (int i = 0; i < behaviours.Count; i++)
@@ -194,7 +193,7 @@ namespace UnityEngine
             for (int i = 0; i < behaviours.Count; i++)
             {
                 var mb = behaviours[i];
-                if (!mb.awoken && !mb.destroyed && mb.gameObject.live && mb.gameObject.activeInHierarchy)
+                if (!mb.awoken && Alive(mb))
                 {
                     mb.awoken = true;
                     mb.Call("Awake");
@@ -202,7 +201,9 @@ namespace UnityEngine
             }
         }
 
-        static bool Runs(MonoBehaviour mb) => mb.awoken && mb.enabled && !mb.destroyed && mb.gameObject.live && mb.gameObject.activeInHierarchy;
+        static bool Alive(MonoBehaviour mb) => !mb.destroyed && mb.gameObject.live && mb.gameObject.activeInHierarchy;
+
+        static bool Runs(MonoBehaviour mb) => mb.awoken && mb.enabled && Alive(mb);
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
