@@ -257,6 +257,7 @@ public static class Scenes
         var bm = game.AddComponent<ButtonManager>();
         Board(gm, game);
         gm.GameMode = 2;
+        gm.time = 30;
         gm.ClearTimer = 5;
         gm.ClearBG = Shape("ClearBG", 0, 0);
         gm.ClearBG.AddComponent<Animation>();

@@ -33,8 +33,8 @@ public class Highscores : MonoBehaviour
             yield break;
         }
 
-        // Each line of the list is "name|score".
-        foreach (string entry in www.downloadHandler.text.Split('\n'))
+        // Each line of the list is "name|score"; an empty list holds no names.
+        foreach (string entry in www.downloadHandler.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries))
         {
             if (entry.Split('|')[0] == enteredName)
             {
@@ -60,8 +60,12 @@ public class Highscores : MonoBehaviour
         yield return www.SendWebRequest();
 
         if (www.error != null)
+        {
             Debug.LogError("Error uploading the score: " + www.error);
+        }
         else
+        {
             print("Upload successful: " + username + " " + score);
+        }
     }
 }

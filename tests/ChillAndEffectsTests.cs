@@ -31,6 +31,8 @@ public class ChillAndEffectsTests : GameTest
         Host.Wait(1f);
         Assert.Equal(3, Named("YuerFBoard(Clone)").Count);
         Assert.Equal(27, Named("YuerF(Clone)").Count);
+        // No clock runs here: the music keeps its pitch.
+        Assert.Equal(1f, GameObject.Find("Music(Clone)").GetComponent<AudioSource>().pitch);
     }
 
     [Fact]

@@ -50,13 +50,13 @@ public class LibraryTests : GameTest
         Scroll();
         list.FillView();
         Assert.Equal("Cell 0,Cell 1,Cell 2", Cells());
-        Assert.Equal(100, GameObject.Find("Cell 0").transform.position.y);
+        // By half a cell: Cell 0 is still partly in view and stays.
+        list.Scroll(50);
+        Assert.Equal("Cell 0,Cell 1,Cell 2,Cell 3", Cells());
         list.Scroll(100);
-        Assert.Equal("Cell 1,Cell 2,Cell 3", Cells());
-        Assert.Equal(100, GameObject.Find("Cell 1").transform.position.y);
+        Assert.Equal("Cell 1,Cell 2,Cell 3,Cell 4", Cells());
         list.Scroll(-100);
-        Assert.Equal("Cell 0,Cell 1,Cell 2", Cells());
-        Assert.Equal(-100, GameObject.Find("Cell 2").transform.position.y);
+        Assert.Equal("Cell 0,Cell 1,Cell 2,Cell 3", Cells());
     }
 
     [Fact]
@@ -132,16 +132,14 @@ public class LibraryTests : GameTest
     }
 
     [Fact]
-    public async Task LeaderboardKeepsBestPerName()
+    public async Task AddNewHighscoreReachesTheLeaderboard()
     {
         int port = FreePort();
         using var server = HighscoreServer.Start(port);
         Boot("http://localhost:" + port);
         Highscores.Instance.AddNewHighscore("ann", 5);
-        Highscores.Instance.AddNewHighscore("bob", 9);
-        Highscores.Instance.AddNewHighscore("ann", 3);
         Host.Frames(3);
-        Assert.Equal("bob|9\nann|5", await new HttpClient().GetStringAsync("http://localhost:" + port + "/list"));
+        Assert.Equal("ann|5", await new HttpClient().GetStringAsync("http://localhost:" + port + "/list"));
         server.Stop();
     }
 

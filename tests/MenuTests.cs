@@ -43,6 +43,17 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void EmptyLeaderboardHoldsNoNames()
+    {
+        int port = FreePort();
+        var server = HighscoreServer.Start(port);
+        Boot("http://localhost:" + port);
+        Host.Press("NameOK");
+        server.Stop();
+        Assert.False(Shown("EnterName") || Shown("ReEnterName"));
+    }
+
+    [Fact]
     public void TakenNameAsksAgainAndSavedNameShowsAtStart()
     {
         int port = FreePort();

@@ -24,9 +24,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         Dictionary<int, float> floats = new Dictionary<int, float>();
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out var v) ? v : 0f;
     }
@@ -34,7 +33,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_Material;
-        public Material material { get => m_Material ??= new Material(null); set => m_Material = value; }
+        public Material material => m_Material ??= new Material(null);
     }
 
     public class SpriteRenderer : Renderer
@@ -120,7 +119,7 @@ namespace UnityEngine
         {
             var origin = ScreenToWorldPoint(p);
             origin.z = transform.position.z;
-            return new Ray(origin, Vector3.forward);
+            return new Ray(origin);
         }
     }
 

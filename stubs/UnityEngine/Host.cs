@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Unity engine (not the engine itself): the host's side. It registers and loads
  * scenes, steps frames at a fixed 60 a second, runs coroutines, destroys objects at the end of a
- * frame and hands in clicks, touches, keys and button presses, as shared/ENGINE.md describes.
+ * frame and hands in clicks, touches, keys and button presses.
  */
 using System;
 using System.Collections;

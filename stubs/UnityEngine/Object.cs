@@ -172,12 +172,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
-
-        public void SetAsFirstSibling()
-        {
-            m_Parent.children.Remove(this);
-            m_Parent.children.Insert(0, this);
-        }
     }
 
     // A UI object's transform: position in screen pixels, sizeDelta its width and height about it.

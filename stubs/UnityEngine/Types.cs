@@ -28,8 +28,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
@@ -66,8 +64,8 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 origin;
+        public Ray(Vector3 origin) { this.origin = origin; }
     }
 
     public struct RaycastHit
@@ -82,12 +80,12 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
     public enum KeyCode { UpArrow, DownArrow }
     public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None, DontSave }
-    public enum ForceMode { Force, Acceleration }
+    public enum HideFlags { DontSave }
+    public enum ForceMode { Acceleration }
 
     public static class Mathf
     {

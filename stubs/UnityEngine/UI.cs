@@ -44,9 +44,9 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float minValue, maxValue = 1f;
+        public float maxValue = 1f;
         float m_Value;
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, 0f, maxValue); }
     }
 
     public class GridLayoutGroup : Behaviour

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     public abstract class LoopScrollRect : MonoBehaviour
     {
         public GameObject prefab;
-        public int totalCount = -1;
         public RectTransform viewport;
         public RectTransform content;
         public float contentSpacing;
@@ -59,7 +58,6 @@ namespace UnityEngine.UI
 
         protected float NewItemAtEnd()
         {
-            if (totalCount >= 0 && itemTypeEnd >= totalCount) return 0;
             var cell = NewCell(itemTypeEnd++);
             cells.Add(cell);
             Layout();
@@ -93,7 +91,10 @@ namespace UnityEngine.UI
             var cell = Instantiate(prefab);
             cell.transform.parent = content;
             cell.SendMessage("ScrollCellIndex", index);
-            return cell.GetComponent<RectTransform>();
+            var rect = cell.GetComponent<RectTransform>();
+            // Only a cell wholly out of view is dropped.
+            threshold = Mathf.Max(threshold, GetSize(rect));
+            return rect;
         }
 
         void Layout()

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { PurchasingUnavailable }
 
@@ -41,7 +41,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -80,7 +79,7 @@ namespace UnityEngine.Purchasing
 
         public void AddProduct(string id, ProductType type)
         {
-            var definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            var definition = new ProductDefinition { id = id, storeSpecificId = id };
             products.all.Add(new Product { definition = definition, availableToPurchase = true });
         }
     }
