@@ -599,7 +599,7 @@ public class GameManager : MonoBehaviour
                                         var emission = DragEffectOn.emission;
                                         emission.enabled = false;
                                         ParticleSystem DragEffectEmit = dragEffect.GetComponent<ParticleSystem>();
-                                        var em = DragEffectOn.emission;
+                                        var em = DragEffectEmit.emission;
                                         em.enabled = false;
                                     }
                                     GameObject ExplosionClone = Instantiate(Explosion, firstYuerF.transform.position, Quaternion.identity);
@@ -705,7 +705,7 @@ public class GameManager : MonoBehaviour
     IEnumerator canSelectTimer()
     {
         yield return new WaitForSeconds(0.5f);
-        CanSelect = true;
+        CanSelect = false;
         yield return new WaitForSeconds(1f);
         CanSelect = true;
     }

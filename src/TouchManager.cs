@@ -135,6 +135,11 @@ public class TouchManager : MonoBehaviour
                     }
 
                 }
+				else if (touch.phase == TouchPhase.Ended)
+				{
+					ComboEffect.transform.position = new Vector3(99999f, 99999f, -5f);
+					GM.ClearSelections();
+				}
 			}
 
 			// Objects hit in the previous pass but not in this one get OnTouchExit, carrying the

@@ -187,6 +187,21 @@ public class ArcadeTests : GameTest
     }
 
     [Fact]
+    public void A3_LiftOverEmptySpaceClearsPickAndComboGlow()
+    {
+        Arcade(("selectingMode", 0));
+        Match(10);
+        var a = GM.allYuerFsOnScreen.First(f => f != null);
+        var glow = GameObject.Find("ComboGlow").transform;
+        Swipe(TouchPhase.Began, a);
+        Assert.Equal(a.transform.position.x, glow.position.x);
+        Host.Touch(TouchPhase.Ended, 540, 100);
+        Assert.True(GM.firstYuerF == null);
+        Assert.False(Shown("SelectionCircle(Clone)"));
+        Assert.Equal(99999f, glow.position.x);
+    }
+
+    [Fact]
     public void A4_WrongPickShakesAndResetsCombo()
     {
         Arcade(("x2Start", 1));
