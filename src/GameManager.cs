@@ -602,9 +602,9 @@ public class GameManager : MonoBehaviour
                                         var em = DragEffectEmit.emission;
                                         em.enabled = false;
                                     }
-                                    GameObject ExplosionClone = Instantiate(Explosion, firstYuerF.transform.position, Quaternion.identity);
+                                    Instantiate(Explosion, firstYuerF.transform.position, Quaternion.identity);
                                     Destroy(firstYuerF);
-                                    GameObject ExplosionClone2 = Instantiate(Explosion, secondYuerF.transform.position, Quaternion.identity);
+                                    Instantiate(Explosion, secondYuerF.transform.position, Quaternion.identity);
                                     Destroy(secondYuerF);
                                     firstYuerF = null;
                                     secondYuerF = null;
@@ -626,9 +626,8 @@ public class GameManager : MonoBehaviour
                                     int holder4 = Random.Range(0, Expressions.Count);
                                     Item2.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = Expressions[holder3];
                                     Item2.transform.parent = YuerFParent.transform;
-                                    int addToScore = comboNumber;
                                     PlayerPrefs.SetInt("matchedYuerFs", PlayerPrefs.GetInt("matchedYuerFs") + 1);
-                                    score += addToScore;
+                                    score += comboNumber;
                                     scoreForLevel += 1;
                                     scoreIncreaseCheck = false;
                                     GetComponent<AudioSource>().Play();
@@ -661,7 +660,7 @@ public class GameManager : MonoBehaviour
 
                 for (int i = 0; i < selectedYuerFs.Count; i++)
                 {
-                    GameObject ExplosionClone = Instantiate(Explosion, selectedYuerFs[i].transform.position, Quaternion.identity);
+                    Instantiate(Explosion, selectedYuerFs[i].transform.position, Quaternion.identity);
                     Destroy(selectedYuerFs[i]);
                 }
                 selectedYuerFs.Clear();
