@@ -66,8 +66,8 @@ public class TouchManager : MonoBehaviour
 						dragEffect.SetActive(true);
 
 						ParticleSystem pTrails = dragEffect.GetComponent<ParticleSystem>();
-						var emskin = pTrails.emission;
-						emskin.enabled = true;
+						var emission = pTrails.emission;
+						emission.enabled = true;
 					}
 				}
                 else if (touch.phase == TouchPhase.Moved)
@@ -82,8 +82,8 @@ public class TouchManager : MonoBehaviour
 					ClearLines();
 
 					ParticleSystem pTrails = dragEffect.GetComponent<ParticleSystem>();
-					var emskin = pTrails.emission;
-					emskin.enabled = false;
+					var emission = pTrails.emission;
+					emission.enabled = false;
 				}
 				
 				// The snapshot is taken per touch, so with several fingers touchesOld holds the

@@ -38,7 +38,7 @@ public class YuerFSpawner : MonoBehaviour
         // newest board.
         for (int i = 0; i < GameManager.Instance.numberOfYuerFs; i++)
         {
-            GameObject newYuer = Instantiate(YuerF, GameManager.Instance.SpawnPoints[i].transform.transform.position, Quaternion.identity);
+            GameObject newYuer = Instantiate(YuerF, GameManager.Instance.SpawnPoints[i].transform.position, Quaternion.identity);
 
             int randomColor = Random.Range(0, GameManager.Instance.myColors.Count);
             newYuer.GetComponent<SpriteRenderer>().color = GameManager.Instance.myColors[randomColor];
